@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Xml.Linq;
+
+namespace ElsaRa
+{
+	internal class СonfigFileStructVersion1_0
+	{
+		public String ServerTimeOffset;
+		public String OTPLength;
+		public String TimeInterval;
+		public String RegisteredURL;
+		public String EncryptedValues;
+	}
+	public class AccountConfigParser
+	{
+		/// <summary>
+		/// Reads only the newest *.config by creation time, searching subfolders too. Every
+		/// exception becomes false, including a missing directory, an unparsable number or an
+		/// absent pinFlag. The outs are reset first, but accountInfo may be partly filled when
+		/// false is returned.
+		/// </summary>
+		public Boolean ParseConfigVersion1_0(String configFileDir, out AccountInfo accountInfo, out String pin, out Int32 failedAttempts)
+		{
+			String searchPattern = "*.config";
+			accountInfo = new AccountInfo();
+			pin = String.Empty;
+			failedAttempts = 0;
+
+			try
+			{
+				DirectoryInfo appRootDir = new DirectoryInfo(configFileDir);
+				String configFileToParse;
+
+				var fileList = (from file in appRootDir.GetFiles(searchPattern, SearchOption.AllDirectories)
+								orderby file.CreationTime descending
+								select file).ToList();
+				// A directory with no matching files returns false.
+				if (fileList.Count > 0)
+				{
+					configFileToParse = fileList[0].FullName;
+
+					СonfigFileStructVersion1_0 configValues = GetOldConfigStruct(configFileToParse);
+
+					//check if encrypted values are there in the config file, if not generate it.
+					if (String.IsNullOrEmpty(configValues.EncryptedValues))
+					{
+						return false;
+					}
+					else
+					{
+						String encryptedValues = String.Empty;
+						using (AesCryptoServiceProvider objCryptoAES = new AesCryptoServiceProvider())
+						{
+							objCryptoAES.Key = Utilities.GetEncryptionKeyVersion1_0();
+							encryptedValues = Utilities.DecryptValue(configValues.EncryptedValues, objCryptoAES);
+						}
+						// A missing secretKey throws into the outer catch, so the import returns
+						// false.
+						String secretKeyValue = GetSettingsValue(encryptedValues, "secretKey");
+						if (String.IsNullOrEmpty(secretKeyValue))
+							throw new ArgumentException();
+
+						accountInfo.secretKey = secretKeyValue;
+						// Int32.Parse throws on a missing or non-numeric value, which also ends in
+						// false.
+						accountInfo.otpLength = Int32.Parse(configValues.OTPLength);
+						accountInfo.timeInterval = Int32.Parse(configValues.TimeInterval);
+						accountInfo.serverTimeOffset = Int32.Parse(configValues.ServerTimeOffset);
+						accountInfo.url = configValues.RegisteredURL;
+						if (String.IsNullOrEmpty(accountInfo.url))
+						{
+							accountInfo.accountName = Properties.Localisation.DEF_ACCOUNT_NAME;
+						}
+						else
+						{
+							// A URL that Uri rejects does not fail the import. The URL is cleared
+							// and the default account name is used.
+							try
+							{
+								accountInfo.accountName = new Uri(accountInfo.url).Host;
+							}
+							catch (Exception)
+							{
+								accountInfo.accountName = Properties.Localisation.DEF_ACCOUNT_NAME;
+								accountInfo.url = String.Empty;
+							}
+						}
+
+						secretKeyValue = GetSettingsValue(encryptedValues, "pinFlag");
+						// An absent pinFlag yields an empty string, and Boolean.Parse throws on
+						// it, failing the whole import.
+						accountInfo.hasPin = Boolean.Parse(secretKeyValue);
+						Int32 timeout;
+						if (Int32.TryParse(GetSettingsValue(encryptedValues, "timeout"), out timeout))
+						{
+							accountInfo.timeOut = timeout;
+						}
+						//if has pin, then check the pin value and parse
+						if (accountInfo.hasPin)
+						{
+							secretKeyValue = GetSettingsValue(encryptedValues, "pin");
+							if (String.IsNullOrEmpty(secretKeyValue))
+								throw new ArgumentException();
+
+							pin = secretKeyValue;
+
+							Int32 failedWipe;
+							if (Int32.TryParse(GetSettingsValue(encryptedValues, "failedWipe"), out failedWipe))
+							{
+								accountInfo.failedWipe = failedWipe;
+							}
+							// On failure TryParse writes 0, so failedAttempts stays 0.
+							Int32.TryParse(GetSettingsValue(encryptedValues, "failedAttempts"), out failedAttempts);
+						}
+					}
+					return true;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+
+		}
+
+		private СonfigFileStructVersion1_0 GetOldConfigStruct(String configFileToParse)
+		{
+			// Each setting needs a name attribute and a value element. The query runs lazily in
+			// the foreach below, so a missing one throws there.
+			var keyValues = from setting in XDocument.Load(configFileToParse).Descendants("setting")
+							select new { PropName = setting.Attribute("name").Value, PropVal = setting.Element("value").Value };
+			var configValues = new СonfigFileStructVersion1_0();
+			foreach (var pair in keyValues)
+			{
+				String key = pair.PropName.ToString();
+				String value = pair.PropVal.ToString();
+				switch (key)
+				{
+					case "ServerTimeOffset":
+						configValues.ServerTimeOffset = value;
+						break;
+					case "OTPLength":
+						configValues.OTPLength = value;
+						break;
+					case "TimeInterval":
+						configValues.TimeInterval = value;
+						break;
+					case "RegisteredURL":
+						configValues.RegisteredURL = value;
+						if (!configValues.RegisteredURL.ToLower().Contains("http"))
+							configValues.RegisteredURL = @"https://" + configValues.RegisteredURL;
+						else
+						{
+							if (!configValues.RegisteredURL.ToLower().Contains("https"))
+								configValues.RegisteredURL = configValues.RegisteredURL.Replace("http", "https");
+						}
+						break;
+					case "EncryptedValues":
+						configValues.EncryptedValues = value;
+						break;
+					default:
+						break;
+				}
+			}
+			return configValues;
+		}
+
+		private String GetSettingsValue(String originalString, String key)
+		{
+			// Empty input gives an empty result. Null input throws.
+			if (originalString.Length > 0)
+			{
+				List<String> keyValuePairs = new List<String>(originalString.Split(';'));
+				// Matching is by substring, so the first segment containing "key=" anywhere wins.
+				String keyValuePair = keyValuePairs.Find(x => x.Contains(key + "="));
+				if (String.IsNullOrEmpty(keyValuePair))
+					return String.Empty;
+				else
+				{
+					if (keyValuePair.Contains(key))
+						return keyValuePair.Split('=')[1];
+					else
+						return String.Empty;
+				}
+			}
+			else
+			{
+				return String.Empty;
+			}
+		}
+	}
+}
