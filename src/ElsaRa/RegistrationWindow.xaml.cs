@@ -20,6 +20,7 @@ namespace ElsaRa
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         
         private RegistrationWindowViewModel viewModel;
+        private WebView2Extended appBrowser;
         private const int kMaxDocumentHeight = 500;
         string strParams;
         string strParamURL;

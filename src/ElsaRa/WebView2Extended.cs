@@ -21,6 +21,18 @@ namespace ElsaRa
 		/// </summary>
 		public WebView2Extended()
 		{
+			// WebView2 reports a failed navigation through NavigationCompleted; the helper turns
+			// it into NavigateError.
+			WebView2EventHelper helper = new WebView2EventHelper(this);
+			NavigationCompleted += (sender, e) =>
+			{
+				if (!e.IsSuccess)
+				{
+					object url = Source?.ToString(), frame = Name, statusCode = (int)e.WebErrorStatus;
+					bool cancel = false;
+					helper.NavigateError(this, ref url, ref frame, ref statusCode, ref cancel);
+				}
+			};
         }
 
         #endregion

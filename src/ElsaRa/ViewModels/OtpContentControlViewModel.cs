@@ -12,6 +12,7 @@ using ContextMenu = System.Windows.Controls.ContextMenu;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Label = System.Windows.Controls.Label;
 using ProgressBar = System.Windows.Controls.ProgressBar;
+using Key = OathNet.Key;
 using log4net;
 using System.Reflection;
 

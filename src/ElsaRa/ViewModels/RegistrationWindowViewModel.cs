@@ -238,13 +238,13 @@ namespace ElsaRa.ViewModels
                     if (currentCookie.Name.Equals(ConstHolder.COOKIE_SERVERTIME))
                     {
                         // The value must be in the same unit as Utilities.EpochTime; non-numeric
-                        // text throws and the call returns false. The sign is dropped: server 1000
-                        // with local 1030 gives 30, and server 1030 with local 1000 also gives 30.
+                        // text throws and the call returns false. The sign is kept: server 1000
+                        // with local 1030 gives -30, and server 1030 with local 1000 gives 30.
                         int serverTime = Convert.ToInt32(cookieValue);
 
                         int epochInt = Utilities.EpochTime(DateTime.UtcNow);
 
-                        int offset = Math.Abs(serverTime - epochInt);
+                        int offset = serverTime - epochInt;
                         accountInfo.serverTimeOffset = offset;
                     }
                     else if (currentCookie.Name.Equals(ConstHolder.COOKIE_SECRETKEY))

@@ -89,7 +89,7 @@ namespace ElsaRa.Views
                 // The name area is wider on the code page and narrower on the other pages, so a
                 // header change must keep both widths in step with the page layout.
                 otpContentControlViewModel.OtpPageChangedEvent += (otpPage) => {
-                    if (otpPage == OtpPageEnum.OTP) {
+                    if (otpPage == OtpPageEnum.OtpPage) {
                         accountNameLabelGrid.Width = kAccountNameLabelGridMaxWidth;
                     } else {
                         accountNameLabelGrid.Width = kAccountNameLabelGridMinWidth;

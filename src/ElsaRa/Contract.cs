@@ -1,0 +1,12 @@
+using System;
+
+namespace ElsaRa
+{
+    public static class Contract
+    {
+        public static void Requires(bool condition)
+        {
+            Util.ThrowUnless<ArgumentException>(condition, "Precondition failed.");
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace ElsaRa
+{
+    public static class ListExtensions
+    {
+        public static bool IsEmpty<T>(this List<T> list)
+        {
+            return list.Count == 0;
+        }
+    }
+}
