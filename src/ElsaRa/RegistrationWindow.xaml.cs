@@ -8,6 +8,7 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using ElsaRa.ViewModels;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using ElsaRa.Views;
 
 namespace ElsaRa
@@ -219,8 +220,9 @@ namespace ElsaRa
                     log.Error("Could not added trusted site to InternetExplorer.");
                 }
 
-                // clear browser data before going to new page
-                ResetAppBrowserWindow();
+                // clear browser data before going to new page; the browser must have its
+                // environment before anything else starts it
+                await ResetAppBrowserWindow();
 
                 if (!URLMonikers.userAgentAltered)
                 {
@@ -252,7 +254,7 @@ namespace ElsaRa
             viewModel.ErrorLabelText = "";
         }
 
-        async void ResetAppBrowserWindow()
+        async Task ResetAppBrowserWindow()
         {
             if (appBrowser != null)
             {

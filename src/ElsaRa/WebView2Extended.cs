@@ -24,11 +24,13 @@ namespace ElsaRa
 			// WebView2 reports a failed navigation through NavigationCompleted; the helper turns
 			// it into NavigateError.
 			WebView2EventHelper helper = new WebView2EventHelper(this);
+			string navigationUri = null;
+			NavigationStarting += (sender, e) => navigationUri = e.Uri;
 			NavigationCompleted += (sender, e) =>
 			{
 				if (!e.IsSuccess)
 				{
-					object url = Source?.ToString(), frame = Name, statusCode = (int)e.WebErrorStatus;
+					object url = navigationUri, frame = Name, statusCode = (int)e.WebErrorStatus;
 					bool cancel = false;
 					helper.NavigateError(this, ref url, ref frame, ref statusCode, ref cancel);
 				}

@@ -4,9 +4,16 @@
 using System.Security.Cryptography;
 
 var builder = WebApplication.CreateBuilder(args);
+if (builder.Configuration["urls"] == null)
+{
+    // The app opens every enrolment address over https.
+    builder.WebHost.UseUrls("https://localhost:5001");
+}
 var app = builder.Build();
 var settings = app.Configuration;
 
+// The browser's icon request would otherwise enrol again with another secret.
+app.MapGet("/favicon.ico", () => Results.NotFound());
 app.MapGet("/{**path}", (HttpContext context) =>
 {
     const string base32Alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ234567";
