@@ -131,7 +131,7 @@ namespace ElsaRa
         private void Submit()
         {
             string pin = pinBox.Password;
-            if (pin.Length != RequiredLength || !pinBox.IsEnabled || viewModel.ChooseAnotherPinButtonVisibility)
+            if (pin.Length != RequiredLength || !pinBox.IsEnabled)
             {
                 return;
             }

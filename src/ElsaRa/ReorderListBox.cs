@@ -37,11 +37,6 @@ namespace ElsaRa
             element.SetValue(IsDragElementProperty, value);
         }
 
-        public static bool GetIsDragElement(UIElement element)
-        {
-            return (bool)element.GetValue(IsDragElementProperty);
-        }
-
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonDown(e);
