@@ -103,7 +103,7 @@ namespace ElsaRa
             enterButton.Content = Localisation.BUTTON_ENTER;
             messageLabel.Text = string.Empty;
 
-            ShowStep(pinToCheck == null ? PinStep.ChooseNewPin : PinStep.EnterCurrentPin);
+            ShowStep(string.IsNullOrEmpty(pinToCheck) ? PinStep.ChooseNewPin : PinStep.EnterCurrentPin);
         }
 
         private void ShowStep(PinStep nextStep)
