@@ -452,6 +452,8 @@ namespace ElsaRa
                     if (!Utilities.DeserializeAndDecryptObject(config.BaseOtpSettings, aes, out otpBaseSettings))
                     {
                         log.Error("Could not deserialize and decrypt base settings");
+                        // The failed call left the field null, so the defaults take its place.
+                        otpBaseSettings = new OtpBaseSettings();
                     }
                 }
             }

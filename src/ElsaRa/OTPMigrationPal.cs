@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 namespace ElsaRa
@@ -160,7 +161,7 @@ namespace ElsaRa
 						else
 						{
 							if (!configValues.RegisteredURL.ToLower().Contains("https"))
-								configValues.RegisteredURL = configValues.RegisteredURL.Replace("http", "https");
+								configValues.RegisteredURL = Regex.Replace(configValues.RegisteredURL, "^http:", "https:", RegexOptions.IgnoreCase);
 						}
 						break;
 					case "EncryptedValues":
@@ -179,14 +180,15 @@ namespace ElsaRa
 			if (originalString.Length > 0)
 			{
 				List<String> keyValuePairs = new List<String>(originalString.Split(';'));
-				// Matching is by substring, so the first segment containing "key=" anywhere wins.
+				// Matching is by substring, so the first segment containing "key=" anywhere wins. The
+				// value is everything after the first "=", so a padded key keeps its trailing "=".
 				String keyValuePair = keyValuePairs.Find(x => x.Contains(key + "="));
 				if (String.IsNullOrEmpty(keyValuePair))
 					return String.Empty;
 				else
 				{
 					if (keyValuePair.Contains(key))
-						return keyValuePair.Split('=')[1];
+						return keyValuePair.Split(new[] { '=' }, 2)[1];
 					else
 						return String.Empty;
 				}

@@ -66,6 +66,10 @@ namespace ElsaRa
                     this.viewModel.ErrorLabelText = "";
                 }
             };
+
+            // The account name from a start link names only the enrolment that follows it.
+            this.viewModel.AddNewAccountEvent += newAccount => strParamAccountName = null;
+            this.viewModel.ReEnrollAccountFinishedEvent += (oldAccount, newAccount) => strParamAccountName = null;
         }
 
         public ViewModelBase ViewModel
@@ -122,6 +126,9 @@ namespace ElsaRa
                     }
                 } catch (Exception ex)
                 {
+                    // Values from an earlier link are not kept for a link that fails to parse.
+                    strParamURL = null;
+                    strParamAccountName = null;
                     log.Error(ex.Message);
                 }
 
@@ -259,10 +266,10 @@ namespace ElsaRa
             if (appBrowser != null)
             {
                 this.wfHostWebBrowser.Child.Controls.Remove(appBrowser);
-                string accNameRef = null;
-                appBrowser.NavigationStarting -= (object sender, CoreWebView2NavigationStartingEventArgs e) => { viewModel.OnBrowserNavigating(e); };
-                appBrowser.NavigationCompleted -= (object sender, CoreWebView2NavigationCompletedEventArgs e) => { viewModel.OnBrowserNavigated(e, accNameRef, appBrowser); };
+                appBrowser.NavigationStarting -= OnAppBrowserNavigationStarting;
+                appBrowser.NavigationCompleted -= OnAppBrowserNavigationCompleted;
                 appBrowser.NavigateError -= OnAppBrowserNavigateError;
+                appBrowser.Dispose();
                 appBrowser = null;
             }
  
@@ -276,11 +283,15 @@ namespace ElsaRa
             appBrowser.Dock = System.Windows.Forms.DockStyle.Fill;
             
             
-            appBrowser.NavigationStarting += (object sender, CoreWebView2NavigationStartingEventArgs e) => { viewModel.OnBrowserNavigating(e); };
-            appBrowser.NavigationCompleted += (object sender, CoreWebView2NavigationCompletedEventArgs e) => { viewModel.OnBrowserNavigated(e, strParamAccountName, appBrowser); };
+            appBrowser.NavigationStarting += OnAppBrowserNavigationStarting;
+            appBrowser.NavigationCompleted += OnAppBrowserNavigationCompleted;
             appBrowser.NavigateError += OnAppBrowserNavigateError;
             this.wfHostWebBrowser.Child.Controls.Add(appBrowser);
 
         }
+
+        private void OnAppBrowserNavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e) { viewModel.OnBrowserNavigating(e); }
+
+        private void OnAppBrowserNavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e) { viewModel.OnBrowserNavigated(e, strParamAccountName, appBrowser); }
     }
 }

@@ -26,8 +26,10 @@ namespace ElsaRa
 			var nvc = HttpUtility.ParseQueryString(unescapedQS);
 			foreach (String key in nvc)
 			{
-				// A repeated parameter arrives comma-joined: "a=1&a=2" gives "1,2".
-				nv[key] = nvc[key];
+				// A repeated parameter arrives comma-joined: "a=1&a=2" gives "1,2". A parameter
+				// without "=" has no name and is skipped.
+				if (key != null)
+					nv[key] = nvc[key];
 			}
 			return nv;
 		}

@@ -167,8 +167,8 @@ namespace ElsaRa.ViewModels
                 viewModel.StartReEnrollAccount += OnStartReEnrollAccount;
                 viewModel.UpdateAccountInfoEvent += OnUpdateAccountInfo;
 
-                // These handlers are never removed on the re-enroll path, so the view model being
-                // replaced stays subscribed.
+                // On the re-enroll path the view model being replaced is stopped and its handlers
+                // are removed below.
                 this.StopOtpGenerationEvent += viewModel.StopOtpGeneration;
                 this.StartOtpGenerationEvent += viewModel.StartOtpGeneration;
 
@@ -177,6 +177,12 @@ namespace ElsaRa.ViewModels
                 {
                     if (selectedAccount != null)
                     {
+                        if (selectedAccount.DataContext is OtpContentControlViewModel oldViewModel)
+                        {
+                            oldViewModel.StopOtpGeneration();
+                            this.StopOtpGenerationEvent -= oldViewModel.StopOtpGeneration;
+                            this.StartOtpGenerationEvent -= oldViewModel.StartOtpGeneration;
+                        }
                         selectedAccount.DataContext = viewModel;
                     }
                     else

@@ -53,6 +53,11 @@ namespace ElsaRa.ViewModels
         /// clock on every regeneration, so it only drifts between regenerations.
         /// </summary>
         private int counter = 0;
+        /// <summary>
+        /// Interval index of the code on display, so a tick can tell from the clock that it has
+        /// expired.
+        /// </summary>
+        private int otpStep;
         private int totalTime = 0;
 
         #endregion
@@ -327,6 +332,7 @@ namespace ElsaRa.ViewModels
                 int currentServerTime = phoneEpoch / accountInfo.timeInterval;
                 int remainder = phoneEpoch % accountInfo.timeInterval;
                 counter = remainder;
+                otpStep = currentServerTime;
                 var otp = otpGen.GenerateOtp(currentServerTime);
 
                 // Splits the code in two for display, e.g. "123456" becomes "123 456"; the copy
@@ -361,9 +367,11 @@ namespace ElsaRa.ViewModels
                 counter++;
                 totalTime++;
 
-                // Regenerates only once counter goes past the interval. Example: with 30 s the bar
+                // Regenerates once counter goes past the interval, or once the clock has left the
+                // code's interval (after a sleep or a stalled UI thread). Example: with 30 s the bar
                 // shows 30 before it resets; the new code then takes counter from the clock again.
-                if (counter > totalTimeInterval)
+                if (counter > totalTimeInterval
+                    || Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset)) / totalTimeInterval != otpStep)
                 {
                     counter = 0;
                     OTPLabelText = GenerateOTP();

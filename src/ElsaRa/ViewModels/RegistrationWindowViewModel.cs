@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Input;
 
@@ -381,7 +382,8 @@ namespace ElsaRa.ViewModels
                     {
                         if (!urlString.ToLower().Contains("https"))
                         {
-                            urlString = urlString.Replace("http", "https");
+                            // The scheme is matched in any case, so "HTTP://host" also moves to https.
+                            urlString = Regex.Replace(urlString, "^http:", "https:", RegexOptions.IgnoreCase);
                         }
                     }
 
