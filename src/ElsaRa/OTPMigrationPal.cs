@@ -8,7 +8,7 @@ using System.Xml.Linq;
 
 namespace ElsaRa
 {
-	internal class СonfigFileStructVersion1_0
+	internal class ConfigFileStructVersion1_0
 	{
 		public String ServerTimeOffset;
 		public String OTPLength;
@@ -44,7 +44,7 @@ namespace ElsaRa
 				{
 					configFileToParse = fileList[0].FullName;
 
-					СonfigFileStructVersion1_0 configValues = GetOldConfigStruct(configFileToParse);
+					ConfigFileStructVersion1_0 configValues = GetOldConfigStruct(configFileToParse);
 
 					//check if encrypted values are there in the config file, if not generate it.
 					if (String.IsNullOrEmpty(configValues.EncryptedValues))
@@ -132,13 +132,13 @@ namespace ElsaRa
 
 		}
 
-		private СonfigFileStructVersion1_0 GetOldConfigStruct(String configFileToParse)
+		private ConfigFileStructVersion1_0 GetOldConfigStruct(String configFileToParse)
 		{
 			// Each setting needs a name attribute and a value element. The query runs lazily in
 			// the foreach below, so a missing one throws there.
 			var keyValues = from setting in XDocument.Load(configFileToParse).Descendants("setting")
 							select new { PropName = setting.Attribute("name").Value, PropVal = setting.Element("value").Value };
-			var configValues = new СonfigFileStructVersion1_0();
+			var configValues = new ConfigFileStructVersion1_0();
 			foreach (var pair in keyValues)
 			{
 				String key = pair.PropName.ToString();
