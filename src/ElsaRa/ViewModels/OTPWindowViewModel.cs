@@ -245,12 +245,12 @@ namespace ElsaRa.ViewModels
                 
                 ReorderListBox listBox = (ReorderListBox)args.OriginalSource;
                 UserControl draggedItem = (UserControl)listBox.ItemContainerGenerator.ItemFromContainer(args.ItemContainer);
-                UserControl dorpItem = (UserControl)listBox.ItemContainerGenerator.ItemFromContainer(args.ToContainer);
+                UserControl dropItem = (UserControl)listBox.ItemContainerGenerator.ItemFromContainer(args.ToContainer);
 
                 // Indexes are read before Move; listeners receive the positions from before the
                 // move.
                 int oldIndex = ListAccounts.IndexOf(draggedItem);
-                int newIndex = ListAccounts.IndexOf(dorpItem);
+                int newIndex = ListAccounts.IndexOf(dropItem);
 
                 ListAccounts.Move(oldIndex, newIndex);
 
