@@ -141,8 +141,8 @@ namespace ElsaRa
 			var configValues = new ConfigFileStructVersion1_0();
 			foreach (var pair in keyValues)
 			{
-				String key = pair.PropName.ToString();
-				String value = pair.PropVal.ToString();
+				String key = pair.PropName;
+				String value = pair.PropVal;
 				switch (key)
 				{
 					case "ServerTimeOffset":

@@ -70,7 +70,7 @@ namespace ElsaRa.ViewModels
                     {
                         return;
                     }
-                    ViewModelBase viewModel = view.ViewModel as ViewModelBase;
+                    ViewModelBase viewModel = view.ViewModel;
                     if (viewModel == null)
                     {
                         return;
@@ -542,7 +542,7 @@ namespace ElsaRa.ViewModels
             {
                 CurrentView = registrationView;
 
-                ViewModelBase pinModel = pinView.ViewModel as ViewModelBase;
+                ViewModelBase pinModel = pinView.ViewModel;
 
                 pinModel.ShowHomePage -= OnShowAddAccountPageViewModel;
                 pinModel.ShowHomePage += OnShowHomePageViewModel;
@@ -811,7 +811,7 @@ namespace ElsaRa.ViewModels
                 // for extension
                 if (!string.IsNullOrEmpty(accountsManager.PIN) && accountsManager.HasPin)
                 {
-                    ViewModelBase pinModel = pinView.ViewModel as ViewModelBase;
+                    ViewModelBase pinModel = pinView.ViewModel;
 
                     pinModel.ShowHomePage -= OnShowHomePageViewModel;
                     pinModel.ShowHomePage += OnShowAddAccountPageViewModel;

@@ -447,7 +447,7 @@ namespace ElsaRa.ViewModels
         /// </summary>
         public void OnBrowserNavigating(CoreWebView2NavigationStartingEventArgs e)
         {
-            string navigationUri = e.Uri.ToString();
+            string navigationUri = e.Uri;
 
             if (navigationUri.Contains("javascript:") && !navigationUri.Contains("javascript:__doPostBack"))
             {
