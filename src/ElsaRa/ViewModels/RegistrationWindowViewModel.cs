@@ -79,8 +79,7 @@ namespace ElsaRa.ViewModels
                 // user can see.
                 if (text_box != null)
                 {
-                    string textBoxText = text_box.Text;
-                    this.OnRegButtonClick(textBoxText);
+                    this.OnRegButtonClick(text_box.Text);
                 }
                 else
                 {
@@ -245,8 +244,7 @@ namespace ElsaRa.ViewModels
 
                         int epochInt = Utilities.EpochTime(DateTime.UtcNow);
 
-                        int offset = serverTime - epochInt;
-                        accountInfo.serverTimeOffset = offset;
+                        accountInfo.serverTimeOffset = serverTime - epochInt;
                     }
                     else if (currentCookie.Name.Equals(ConstHolder.COOKIE_SECRETKEY))
                     {
