@@ -45,7 +45,7 @@ namespace ElsaRa
         {
 			accountId = Guid.NewGuid().ToString();
 			hasPin = false;
-			pinLength = 4;
+			pinLength = (int)PinLength.FourDigit;
 			failedWipe = ConstHolder.DEFAULT_FAILED_WIPE;
 			timeOut = ConstHolder.DEFAULT_TIMEOUT_TO_LOCK_APP;
 			timeInterval = ConstHolder.DEFAULT_TIME_OTP_GENERATION_INTERVAL;
