@@ -53,19 +53,19 @@ namespace ElsaRa
 					}
 					else
 					{
-						String encryptedValues = String.Empty;
+						String decryptedValues = String.Empty;
 						using (AesCryptoServiceProvider objCryptoAES = new AesCryptoServiceProvider())
 						{
 							objCryptoAES.Key = Utilities.GetEncryptionKeyVersion1_0();
-							encryptedValues = Utilities.DecryptValue(configValues.EncryptedValues, objCryptoAES);
+							decryptedValues = Utilities.DecryptValue(configValues.EncryptedValues, objCryptoAES);
 						}
 						// A missing secretKey throws into the outer catch, so the import returns
 						// false.
-						String secretKeyValue = GetSettingsValue(encryptedValues, "secretKey");
-						if (String.IsNullOrEmpty(secretKeyValue))
+						String settingValue = GetSettingsValue(decryptedValues, "secretKey");
+						if (String.IsNullOrEmpty(settingValue))
 							throw new ArgumentException();
 
-						accountInfo.secretKey = secretKeyValue;
+						accountInfo.secretKey = settingValue;
 						// Int32.Parse throws on a missing or non-numeric value, which also ends in
 						// false.
 						accountInfo.otpLength = Int32.Parse(configValues.OTPLength);
@@ -91,31 +91,31 @@ namespace ElsaRa
 							}
 						}
 
-						secretKeyValue = GetSettingsValue(encryptedValues, "pinFlag");
+						settingValue = GetSettingsValue(decryptedValues, "pinFlag");
 						// An absent pinFlag yields an empty string, and Boolean.Parse throws on
 						// it, failing the whole import.
-						accountInfo.hasPin = Boolean.Parse(secretKeyValue);
+						accountInfo.hasPin = Boolean.Parse(settingValue);
 						Int32 timeout;
-						if (Int32.TryParse(GetSettingsValue(encryptedValues, "timeout"), out timeout))
+						if (Int32.TryParse(GetSettingsValue(decryptedValues, "timeout"), out timeout))
 						{
 							accountInfo.timeOut = timeout;
 						}
 						//if has pin, then check the pin value and parse
 						if (accountInfo.hasPin)
 						{
-							secretKeyValue = GetSettingsValue(encryptedValues, "pin");
-							if (String.IsNullOrEmpty(secretKeyValue))
+							settingValue = GetSettingsValue(decryptedValues, "pin");
+							if (String.IsNullOrEmpty(settingValue))
 								throw new ArgumentException();
 
-							pin = secretKeyValue;
+							pin = settingValue;
 
 							Int32 failedWipe;
-							if (Int32.TryParse(GetSettingsValue(encryptedValues, "failedWipe"), out failedWipe))
+							if (Int32.TryParse(GetSettingsValue(decryptedValues, "failedWipe"), out failedWipe))
 							{
 								accountInfo.failedWipe = failedWipe;
 							}
 							// On failure TryParse writes 0, so failedAttempts stays 0.
-							Int32.TryParse(GetSettingsValue(encryptedValues, "failedAttempts"), out failedAttempts);
+							Int32.TryParse(GetSettingsValue(decryptedValues, "failedAttempts"), out failedAttempts);
 						}
 					}
 					return true;
