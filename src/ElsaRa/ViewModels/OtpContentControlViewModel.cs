@@ -324,16 +324,16 @@ namespace ElsaRa.ViewModels
 
                 // Applies the stored server offset in seconds before the time is split into
                 // intervals, so codes follow the server clock rather than the local one.
-                int phoneEpoch = Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset));
+                int serverEpoch = Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset));
 
                 // Step index for the generator. Example: epoch 1000 with a 30 s interval gives
                 // step 33 and remainder 10, so the bar starts 10 s into the interval. An interval
                 // of zero throws here and the method returns an empty string.
-                int currentServerTime = phoneEpoch / accountInfo.timeInterval;
-                int remainder = phoneEpoch % accountInfo.timeInterval;
+                int currentStep = serverEpoch / accountInfo.timeInterval;
+                int remainder = serverEpoch % accountInfo.timeInterval;
                 counter = remainder;
-                otpStep = currentServerTime;
-                var otp = otpGen.GenerateOtp(currentServerTime);
+                otpStep = currentStep;
+                var otp = otpGen.GenerateOtp(currentStep);
 
                 // Splits the code in two for display, e.g. "123456" becomes "123 456"; the copy
                 // command strips the space again.
