@@ -11,7 +11,7 @@ using System.Windows.Threading;
 namespace ElsaRa.ViewModels
 {
 	/// <summary>
-	/// View model for the main window. It owns the list of account tiles, forwards their events
+	/// View model for the OTP page. It owns the list of account tiles, forwards their events
 	/// outward, and runs the inactivity lock timer when a PIN is set.
 	/// </summary>
 	public class OTPWindowViewModel : ViewModelBase
