@@ -324,7 +324,7 @@ namespace ElsaRa.ViewModels
 
                 // Applies the stored server offset in seconds before the time is split into
                 // intervals, so codes follow the server clock rather than the local one.
-                int serverEpoch = Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset));
+                int serverEpoch = ServerEpoch();
 
                 // Step index for the generator. Example: epoch 1000 with a 30 s interval gives
                 // step 33 and remainder 10, so the bar starts 10 s into the interval. An interval
@@ -371,7 +371,7 @@ namespace ElsaRa.ViewModels
                 // code's interval (after a sleep or a stalled UI thread). Example: with 30 s the bar
                 // shows 30 before it resets; the new code then takes counter from the clock again.
                 if (counter > totalTimeInterval
-                    || Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset)) / totalTimeInterval != otpStep)
+                    || ServerEpoch() / totalTimeInterval != otpStep)
                 {
                     counter = 0;
                     OTPLabelText = GenerateOTP();
@@ -386,6 +386,14 @@ namespace ElsaRa.ViewModels
             }
         }
         
+        /// <summary>
+        /// The local clock in epoch seconds with the stored server offset applied.
+        /// </summary>
+        private int ServerEpoch()
+        {
+            return Utilities.EpochTime(DateTime.UtcNow.AddSeconds(accountInfo.serverTimeOffset));
+        }
+
         private void UpdateOtpView(int otpTimeCount, int totalOtpTime)
         {
             OtpProgressValue = otpTimeCount;
